@@ -74,8 +74,9 @@ namespace Microsoft.AspNetCore.Mvc.Extensions.ConfigureServices
                         }
                     }
 
-                    // Even after an unhandled error, the client always gets the standard JSON
-                    // success result.
+                    // A response that has started takes no more headers, so the error goes on
+                    // to the server; otherwise the client gets the standard JSON success result.
+                    if (context.Response.HasStarted) throw;
                     context.Response.ContentType = "application/json";
                     await context.Response.WriteAsync(ApiExceptionFilter.OkResult.ToJson());
                 }

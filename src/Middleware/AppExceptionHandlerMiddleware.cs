@@ -36,6 +36,7 @@ public class AppExceptionHandlerMiddleware
     private static Task HandleExceptionAsync(HttpContext context, Exception ex)
     {
         ConfigureServices.ApiExceptionFilter.WriteLog(context, ex);
+        if (context.Response.HasStarted) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Throw(ex);
         context.Response.ContentType = "application/json";
         return context.Response.WriteAsync(ConfigureServices.ApiExceptionFilter.OkResult.ToJson(null, "{}"));
     }

@@ -28,7 +28,7 @@ public static class AddMapServiceAddress
                 route = x,
                 controller = x.Metadata.OfType<ControllerActionDescriptor>().FirstOrDefault()
             }).Where(x => x.controller != null).Select(x => new ControllerActionEntity(x.route));
-            var group = route.GroupBy(x => x.ControllerName).ToDictionary(k => k.Key, v => v.OrderBy(o => o.Item).ToArray());
+            var group = route.GroupBy(x => x.ControllerName).ToDictionary(k => k.Key, v => v.OrderBy(o => o.Item).DistinctBy(o => o.Item).ToArray());
             var items = group.ToDictionary(k => k.Key, v => v.Value.ToDictionary(a => a.Item, b =>
             {
                 string val = AppSettings.GetValue("domain") + b.Route;

@@ -8,6 +8,7 @@ namespace Microsoft.AspNetCore.Mvc.Extensions.Tests;
 public class ItemsController : ControllerBase
 {
     [HttpGet("{id:int}")]
+    [HttpGet("by-id/{id:int}")]
     public Item Get(int id) => new() { Id = id, Name = "中文", CreatedAt = new DateTime(2026, 12, 13, 8, 30, 0) };
 
     [HttpPost]
