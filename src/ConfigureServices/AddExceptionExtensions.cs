@@ -75,10 +75,10 @@ namespace Microsoft.AspNetCore.Mvc.Extensions.ConfigureServices
                     }
 
                     // A response that has started takes no more headers, so the error goes on
-                    // to the server; otherwise the client gets the standard JSON success result.
+                    // to the server; otherwise the client gets the standard JSON error result.
                     if (context.Response.HasStarted) throw;
                     context.Response.ContentType = "application/json";
-                    await context.Response.WriteAsync(ApiExceptionFilter.OkResult.ToJson());
+                    await context.Response.WriteAsync(ApiExceptionFilter.ErrorResult.ToJson());
                 }
             });
         }

@@ -9,9 +9,9 @@ namespace Microsoft.AspNetCore.Mvc.Extensions.ConfigureServices;
 public class ApiExceptionFilter : IAsyncExceptionFilter
 {
     /// <summary>
-    /// Microsoft.AspNetCore.Mvc.Extensions.ConfigureServices.ApiExceptionFilter.OkResult
+    /// Microsoft.AspNetCore.Mvc.Extensions.ConfigureServices.ApiExceptionFilter.ErrorResult
     /// </summary>
-    internal static readonly object OkResult = new { code = 500, msg = "" };
+    internal static readonly object ErrorResult = new { code = 500, msg = "" };
 
     /// <summary>
     /// 异常重写
@@ -31,7 +31,7 @@ public class ApiExceptionFilter : IAsyncExceptionFilter
                 WriteLog(context.HttpContext, context.Exception, text);
             }
         }
-        context.Result = new OkObjectResult(OkResult);
+        context.Result = new OkObjectResult(ErrorResult);
         context.ExceptionHandled = true;
         await Task.CompletedTask;
     }

@@ -38,6 +38,6 @@ public class AppExceptionHandlerMiddleware
         ConfigureServices.ApiExceptionFilter.WriteLog(context, ex);
         if (context.Response.HasStarted) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Throw(ex);
         context.Response.ContentType = "application/json";
-        return context.Response.WriteAsync(ConfigureServices.ApiExceptionFilter.OkResult.ToJson(null, "{}"));
+        return context.Response.WriteAsync(ConfigureServices.ApiExceptionFilter.ErrorResult.ToJson(null, "{}"));
     }
 }
