@@ -45,7 +45,7 @@ public class ApiExceptionFilter : IAsyncExceptionFilter
     /// <returns></returns>
     internal static void WriteLog(HttpContext context, Exception ex, string? txt = null)
     {
-        var arry = new[]
+        var lines = new[]
         {
             "异常地址：" + context.Request.Path.Value,
             "异常路由：" + context.Request.RouteValues.ToDictionary(k=>k.Key, v=>v.Value).ToJson(null, "{}"),
@@ -57,6 +57,6 @@ public class ApiExceptionFilter : IAsyncExceptionFilter
             "异常位置：" + Environment.NewLine + ex.StackTrace
         };
 
-        LogHelper.Error(arry.Select((x, i) => $"{i + 1}.{x}").ToArray());
+        LogHelper.Error(lines.Select((x, i) => $"{i + 1}.{x}").ToArray());
     }
 }

@@ -23,12 +23,12 @@ public static class AddMapServiceAddress
     {
         app.MapGet("/ServiceAddress", (IEnumerable<EndpointDataSource> endpointSources) =>
         {
-            var route = endpointSources.SelectMany(es => es.Endpoints).OfType<RouteEndpoint>().Select(x => new
+            var actions = endpointSources.SelectMany(es => es.Endpoints).OfType<RouteEndpoint>().Select(x => new
             {
                 route = x,
                 controller = x.Metadata.OfType<ControllerActionDescriptor>().FirstOrDefault()
             }).Where(x => x.controller != null).Select(x => new ControllerActionEntity(x.route));
-            var group = route.GroupBy(x => x.ControllerName).ToDictionary(k => k.Key, v => v.OrderBy(o => o.Item).DistinctBy(o => o.Item).ToArray());
+            var group = actions.GroupBy(x => x.ControllerName).ToDictionary(k => k.Key, v => v.OrderBy(o => o.Item).DistinctBy(o => o.Item).ToArray());
             var items = group.ToDictionary(k => k.Key, v => v.Value.ToDictionary(a => a.Item, b =>
             {
                 string val = AppSettings.GetValue("domain") + b.Route;
@@ -36,22 +36,22 @@ public static class AddMapServiceAddress
                 {
                     val = val.Replace("?", string.Empty);
                 }
-                var arry = val.Split('/');
-                arry.Select((x, i) => (i, x)).Where(x => x.x.StartsWith('{')).ForEach(item =>
+                var segments = val.Split('/');
+                segments.Select((x, i) => (i, x)).Where(x => x.x.StartsWith('{')).ForEach(item =>
                 {
                     var field = item.x.Split(new[] { '{', '}', ':' }, StringSplitOptions.RemoveEmptyEntries).First();
-                    arry[item.i] = "${data." + field + "}";
+                    segments[item.i] = "${data." + field + "}";
                 });
-                val = arry.Joins('/');
+                val = segments.Joins('/');
                 return val.ToLower();
             }));
 
-            var arry = group.ToDictionary(k => k.Key, v => v.Value.ToDictionary(a => a.Item, b => AppSettings.GetValue("domain").Append(b.Route.ToLower())));
+            var rawRoutes = group.ToDictionary(k => k.Key, v => v.Value.ToDictionary(a => a.Item, b => AppSettings.GetValue("domain").Append(b.Route.ToLower())));
 
             if (!app.Environment.IsDevelopment())
                 return ResultData<object>.Success(new { Url = items });
 
-            return ResultData<object>.Success(new { Url = items, Items = arry });
+            return ResultData<object>.Success(new { Url = items, Items = rawRoutes });
         });
     }
 }
